@@ -1,0 +1,11 @@
+using AlvoMex.UnityEventExtensions;
+using UnityEngine;
+
+public class ModelBhvr : MonoBehaviour {
+    public SimpleEvent onTap;
+
+    private void OnTap()
+    {
+    }
+
+}
