@@ -6,6 +6,7 @@ public class ModelBhvr : MonoBehaviour {
 
     private void OnTap()
     {
+        onTap.Invoke();
     }
 
 }
