@@ -255,10 +255,10 @@ public class Jobs
         Assert.Equal(new[] { banana }, ProductManager.Instance.ProductCovers);
     }
 
-    StringEvent Say()
+    StringEvent Say(string tag)
     {
         var e = new StringEvent();
-        e.AddListener(value => results += value + " ");
+        e.AddListener(value => results += tag + value + " ");
         return e;
     }
 
@@ -267,17 +267,17 @@ public class Jobs
     {
         var media = new GameObject("video").AddComponent<MediaHelper>();
         var player = media.GetComponent<MediaPlayer>();
-        media.OnValueSet.Add(new Entry2 { code = EventCode.OnTimeUsed, callback = Say() });
-        media.OnValueSet.Add(new Entry2 { code = EventCode.OnTimeTotal, callback = Say() });
-        media.OnStatusChanged.Add(new Entry { code = EventType.Error, callback = Say() });
-        media.OnStatusChanged.Add(new Entry { code = EventType.Started, callback = Say() });
+        media.OnValueSet.Add(new Entry2 { code = EventCode.OnTimeUsed, callback = Say("used ") });
+        media.OnValueSet.Add(new Entry2 { code = EventCode.OnTimeTotal, callback = Say("of ") });
+        media.OnStatusChanged.Add(new Entry { code = EventType.Error, callback = Say("") });
+        media.OnStatusChanged.Add(new Entry { code = EventType.Started, callback = Say("") });
         media.OnProgress.AddListener(p => results += p + " ");
         player.DurationMs = 3722000;
         player.Seek(1861000);
         Engine.Step(0);
         media.Progress = 0.25f;
         player.Events.Invoke(player, EventType.Error, ErrorCode.LoadFailed);
-        Assert.Equal("31:01 1:02:02 0.5 LoadFailed ", results);
+        Assert.Equal("used 31:01 of 1:02:02 0.5 LoadFailed ", results);
         Assert.Equal(930500, player.GetCurrentTimeMs());
     }
 
