@@ -46,7 +46,7 @@ namespace AssetBundles
 
         static bool Holds(string bundle, string name)
         {
-            if (bundles != null && bundles.Contains(bundle) && (Read(bundle) ?? new string[0]).Contains(name)) return true;
+            if (bundles != null && bundles.Contains(bundle) && Read(bundle)?.Contains(name) == true) return true;
             Debug.LogError("AssetBundleManager: " + name + " is not in bundle " + bundle);
             return false;
         }
