@@ -83,7 +83,7 @@ public class MediaHelper : MonoBehaviour
         OnValueHandler(EventCode.OnTimeUsed, "" + time0);
         OnValueHandler(EventCode.OnTimeTotal, "" + time1);
 
-        progress = currentTime / durationTime;
+        progress = durationTime > 0 ? currentTime / durationTime : 0;
         OnProgress.Invoke(progress);
     }
 

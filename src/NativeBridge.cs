@@ -52,7 +52,7 @@ public class NativeBridge : MonoBehaviour {
        
         // The first apply only configures the loader; every later update reloads the scene so new
         // settings take effect. Without the flag the first call would load twice.
-        if (!isFirest)
+        if (!isFirest && sceneloader != null)
         {
             sceneloader.InitializeLevel();
         }
