@@ -25,7 +25,7 @@ public class NativeBridge : MonoBehaviour {
         mNativeData = JsonUtility.FromJson<NativeData>(json);
         ApplyNativeData();
     }
-    private bool isFirest = true;
+    private bool isFirst = true;
     private void Start()
     {
         DontDestroyOnLoad(gameObject);
@@ -52,11 +52,11 @@ public class NativeBridge : MonoBehaviour {
        
         // The first apply only configures the loader; every later update reloads the scene so new
         // settings take effect. Without the flag the first call would load twice.
-        if (!isFirest && sceneloader != null)
+        if (!isFirst && sceneloader != null)
         {
             sceneloader.InitializeLevel();
         }
-        isFirest = false;
+        isFirst = false;
         
     }
 
