@@ -9,7 +9,7 @@ public class MediaHelper : MonoBehaviour
     private MediaPlayer _player;
     public FloatEvent OnProgress;
     public List<Entry> OnStatusChanged;
-    public List<Entry2> OnValueSet;
+    public List<ValueEntry> OnValueSet;
     [System.Serializable]
     public class Entry
     {
@@ -17,7 +17,7 @@ public class MediaHelper : MonoBehaviour
         public StringEvent callback;
     }
     [System.Serializable]
-    public class Entry2
+    public class ValueEntry
     {
         public EventCode code;
         public StringEvent callback;
@@ -49,12 +49,12 @@ public class MediaHelper : MonoBehaviour
         _player.Events.AddListener(EventHandler);        
     }
 
-    private void EventHandler(MediaPlayer arg0, MediaPlayerEvent.EventType arg1, ErrorCode arg2)
+    private void EventHandler(MediaPlayer player, MediaPlayerEvent.EventType type, ErrorCode error)
     {
-        var list = OnStatusChanged.FindAll(o => o.code == arg1);
+        var list = OnStatusChanged.FindAll(o => o.code == type);
         foreach (var entry in list)
         {
-            entry.callback.Invoke(arg2.ToString());
+            entry.callback.Invoke(error.ToString());
         }
     }
 
@@ -77,11 +77,11 @@ public class MediaHelper : MonoBehaviour
         {
             durationTime = 0;
         }
-        string time0 = Helper.GetTimeString(currentTime / 1000, false);
-        var time1 = Helper.GetTimeString(durationTime / 1000, false);
+        string used = Helper.GetTimeString(currentTime / 1000, false);
+        var total = Helper.GetTimeString(durationTime / 1000, false);
 
-        OnValueHandler(EventCode.OnTimeUsed, "" + time0);
-        OnValueHandler(EventCode.OnTimeTotal, "" + time1);
+        OnValueHandler(EventCode.OnTimeUsed, used);
+        OnValueHandler(EventCode.OnTimeTotal, total);
 
         progress = durationTime > 0 ? currentTime / durationTime : 0;
         OnProgress.Invoke(progress);

@@ -267,8 +267,8 @@ public class Jobs
     {
         var media = new GameObject("video").AddComponent<MediaHelper>();
         var player = media.GetComponent<MediaPlayer>();
-        media.OnValueSet.Add(new Entry2 { code = EventCode.OnTimeUsed, callback = Say("used ") });
-        media.OnValueSet.Add(new Entry2 { code = EventCode.OnTimeTotal, callback = Say("of ") });
+        media.OnValueSet.Add(new ValueEntry { code = EventCode.OnTimeUsed, callback = Say("used ") });
+        media.OnValueSet.Add(new ValueEntry { code = EventCode.OnTimeTotal, callback = Say("of ") });
         media.OnStatusChanged.Add(new Entry { code = EventType.Error, callback = Say("") });
         media.OnStatusChanged.Add(new Entry { code = EventType.Started, callback = Say("") });
         media.OnProgress.AddListener(p => results += p + " ");
