@@ -17,14 +17,14 @@ using static MediaHelper;
 using static RenderHeads.Media.AVProVideo.MediaPlayerEvent;
 
 // One class, so tests run one at a time: the engine and the singletons are static.
-public class Jobs
+public class Tests
 {
     static readonly string Bundles = Path.GetFullPath("../../../../stubs/bundles/");
     static readonly string Json = "{\"AssetBundleServerURL\":\"" + Bundles + "\",\"SceneAssetbundleName\":\"scenes\",\"SceneName\":\"Main\"}";
     readonly StringWriter output = new StringWriter();
     string results = "";
 
-    public Jobs()
+    public Tests()
     {
         Engine.Reset();
         Console.SetOut(output);
